@@ -9,7 +9,7 @@ using Xunit;
 
 // Each test runs the game anew in a new save folder, through the scenes as the start builds them. The tests
 // share the game's singletons: one class runs them one at a time.
-public class GameTests
+public class GameTests : IDisposable
 {
     readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     readonly StringWriter output = new();
@@ -19,6 +19,8 @@ public class GameTests
         RewardBasedVideoAd.Instance = new RewardBasedVideoAd();
         Console.SetOut(output);
     }
+
+    public void Dispose() => Directory.Delete(folder, true);
 
     PlayerInfo Player => GameManager.instance.playerInfo;
 
