@@ -63,7 +63,7 @@ public static class Program
     }
 
     public static string Screen() => "== " + SceneManager.activeScene + "\n"
-        + string.Join("\n", Shown().Select(o => o.name + (o.GetComponent<Text>() == null ? "" : ": " + o.GetComponent<Text>().text)));
+        + string.Join("\n", Shown().Select(o => o.name + (o.GetComponent<Text>() is Text text ? ": " + text.text : "")));
 
     static IEnumerable<GameObject> Shown() => SceneManager.objects.Where(o => o.activeInHierarchy);
 
