@@ -73,8 +73,8 @@ public static class Program
         if (scene == "MainMenu")
         {
             GameObject managers = new GameObject("Managers");
-            managers.AddComponent<AdManager>();
             GameManager game = managers.AddComponent<GameManager>();
+            managers.AddComponent<AdManager>();
             game.totalLevelsOfGame = 3;
             game.audioSource = managers.AddComponent<AudioSource>();
             ButtonManager menu = new GameObject("Menu").AddComponent<ButtonManager>();

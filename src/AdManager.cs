@@ -2,6 +2,7 @@ using GoogleMobileAds.Api;
 using System;
 using UnityEngine;
 
+[DefaultExecutionOrder(-1)]
 public class AdManager : MonoBehaviour {
 
     public static AdManager instance;

@@ -132,6 +132,13 @@ namespace UnityEngine
 
     public class HideInInspector : Attribute { }
 
+    public class DefaultExecutionOrder : Attribute
+    {
+        internal readonly int order;
+
+        public DefaultExecutionOrder(int order) => this.order = order;
+    }
+
     public enum KeyCode { Escape }
 
     public static class Input
@@ -226,7 +233,8 @@ namespace UnityEngine.SceneManagement
             string[] steps = { "Awake", "Start", "Update" };
             for (int step = 0; step < steps.Length; step++)
                 foreach (MonoBehaviour behaviour in objects.Where(o => o.activeInHierarchy)
-                    .SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.stage == step).ToList())
+                    .SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.stage == step)
+                    .OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToList())
                 {
                     behaviour.stage = Math.Min(step + 1, 2);
                     behaviour.Call(steps[step]);
